@@ -1,0 +1,12 @@
+using System.Xml;
+
+namespace PlistCS {
+    /// <summary>
+    /// The plist type.
+    /// </summary>
+    public enum plistType {
+        Auto,
+        Binary,
+        Xml
+    }
+}
