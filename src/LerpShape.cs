@@ -1,5 +1,5 @@
 using UnityEngine;
-using MoenenGames.Shape;
+using LanbebexGames.Shape;
 
 [RequireComponent(typeof(Shape))]
 public class LerpShape : MonoBehaviour {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using MoenenGames.Shape;
+using LanbebexGames.Shape;
 
 public class SpreadCircle : MonoBehaviour {
 

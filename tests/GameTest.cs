@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test plays a fresh scene of the example, with prefs of its own.</summary>
+public abstract class GameTest {
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "DrawACircleTests", Guid.NewGuid().ToString("N"));
+    protected Stage stage;
+
+    protected GameTest() {
+        Launch();
+    }
+
+    /// <summary>Starts the game anew over the same prefs, as the next launch would.</summary>
+    protected void Launch() {
+        Engine.Reset();
+        Application.persistentDataPath = DataPath;
+        stage = Scene.Build();
+        Engine.Frame();
+    }
+
+    protected static string[] Panels() {
+        return Object.FindObjectsOfType<StageUI>().Select(p => p.name).ToArray();
+    }
+
+    protected static string[] Buttons() {
+        return Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable).Select(b => b.name).ToArray();
+    }
+
+    protected static T Find<T>(string name) where T : Component {
+        return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
+    }
+}

@@ -1,0 +1,20 @@
+using LanbebexGames.Shape;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class StartTest : GameTest {
+
+    [Fact]
+    public void StageStartsOnWelcome() {
+        Program.Wait(.5f);
+        Assert.Equal(new[] { "WelcomePanel" }, Panels());
+        Assert.Equal(new[] { "Start", "Shop", "Info" }, Buttons());
+        Assert.False(stage.TheLevel.enabled);
+        Assert.False(stage.TheDrawer.enabled);
+        SelfDisappear splash = Object.FindObjectsOfType<SelfDisappear>()[0];
+
+        Program.Wait(2);
+        Assert.False(splash);
+        Assert.Empty(stage.TheEnemy.GetComponentsInChildren<Ring>());
+    }
+}
