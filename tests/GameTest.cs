@@ -33,6 +33,19 @@ public abstract class GameTest {
         return Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable).Select(b => b.name).ToArray();
     }
 
+    /// <summary>Frames until the drawer takes touches again: the level's rings are all out.</summary>
+    protected void WaitForDrawer() {
+        for (int i = 0; i < 600 && !stage.TheDrawer.enabled; i++) Engine.Frame();
+    }
+
+    /// <summary>Drags a diameter across the middle for a circle of areaScale times the rings' area.</summary>
+    protected void Draw(float areaScale) {
+        WaitForDrawer();
+        float d = 2 * Mathf.Sqrt(stage.TheEnemy.CurrentTotalArea * areaScale / Mathf.PI);
+        Program.Press(new Vector2(-d / 2, 0), new Vector2(d / 2, 0));
+        Program.Release();
+    }
+
     protected static T Find<T>(string name) where T : Component {
         return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
     }
