@@ -30,9 +30,7 @@ public static class Program {
                 Input.PressKey(KeyCode.Escape);
                 Engine.Frame();
             } else if (words[0] == "scroll" && n.Length == 1) {
-                ScrollBar bar = Object.FindObjectsOfType<ScrollBar>().FirstOrDefault();
-                bar?.Scroll(new Vector2(0, n[0]));
-                Console.WriteLine(bar ? "ScrollMark at " + ((RectTransform)bar.transform).anchorMin : "no shop list on screen");
+                Console.WriteLine(Scroll(n[0]));
             } else if (words[0] == "wait" && n.Length == 1) {
                 Wait(n[0]);
             } else {
@@ -47,7 +45,7 @@ public static class Program {
         for (int i = 0; i < Math.Round(seconds * 60); i++) Engine.Frame();
     }
 
-    /// <summary>A pointer click on the active, interactable button of that name, then a frame.</summary>
+    /// <summary>A pointer click on the active, interactable button of that name.</summary>
     public static bool Click(string name) {
         Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.enabled && b.interactable);
         if (button == null) {
@@ -55,8 +53,14 @@ public static class Program {
             return false;
         }
         button.onClick.Invoke();
-        Engine.Frame();
         return true;
+    }
+
+    /// <summary>The shop list scrolled to y, as its ScrollRect tells the ScrollBar.</summary>
+    public static string Scroll(float y) {
+        ScrollBar bar = Object.FindObjectsOfType<ScrollBar>().FirstOrDefault();
+        bar?.Scroll(new Vector2(0, y));
+        return bar ? "ScrollMark at " + ((RectTransform)bar.transform).anchorMin : "no shop list on screen";
     }
 
     /// <summary>A touch pressed at world point from and moved to world point to over ten frames, still held.</summary>

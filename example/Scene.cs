@@ -116,7 +116,7 @@ public static class Scene {
             ShopItem item = Node("Item" + i, items, typeof(Image), typeof(Button), typeof(ShopItem)).GetComponent<ShopItem>();
             item.GetComponent<Button>().onClick.AddListener(item.ClickByUGUI);
             Transform priceHolder = Node("PriceHolder" + i, item.transform).transform;
-            Wire(item, ("texture", new Texture2D(1, 1) { name = skins[i] }), ("priceHolder", priceHolder), ("usingMark", Node("Using" + i, item.transform).transform),
+            Wire(item, ("texture", new Texture2D(1, 1) { name = skins[i] }), ("priceHolder", priceHolder), ("usingMark", Label("Using" + i, item.transform, "in use").transform),
                 ("priceNumber", Label("Price" + i, priceHolder, string.Empty)), ("price", prices[i]));
         }
         Node("ScrollMark", sp, typeof(RectTransform), typeof(ScrollBar));

@@ -20,6 +20,7 @@ public class PlayTest : GameTest {
         Program.Wait(2.5f);
         Transform circle = stage.TheWelcome.transform;
         Program.Click("Start");
+        Program.Wait(.1f);
         Program.Click("Start");
         Assert.True(circle.localScale.x < 1);
         Program.Wait(.5f);
