@@ -30,6 +30,7 @@ public class StageSetting : MonoBehaviour {
     public Color AltCurrentModColor { get { return !NighttimeMode ? NightTimeBlack : DayTimeWhite; } }
 
     void Awake() {
+        SetNighttimeMode(NighttimeMode);
     }
 
     public void SetNighttimeMode(bool night) {

@@ -46,6 +46,19 @@ public abstract class GameTest {
         Program.Release();
     }
 
+    /// <summary>What the game logs while it plays.</summary>
+    protected static string Log(Action play) {
+        TextWriter screen = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try {
+            play();
+        } finally {
+            Console.SetOut(screen);
+        }
+        return log.ToString();
+    }
+
     protected static T Find<T>(string name) where T : Component {
         return Object.FindObjectsOfType<T>().FirstOrDefault(c => c.name == name);
     }
