@@ -77,14 +77,23 @@ public static class Program {
         Engine.Frame();
     }
 
+    public static string[] Panels() {
+        return Object.FindObjectsOfType<StageUI>().Select(p => p.name).ToArray();
+    }
+
+    /// <summary>The buttons that a click reaches.</summary>
+    public static string[] Buttons() {
+        return Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable).Select(b => b.name).ToArray();
+    }
+
     /// <summary>The shown panels, the background's colour, the active texts and buttons, and the rings.</summary>
     public static string Screen() {
         StringBuilder s = new StringBuilder();
-        s.AppendLine("panels: " + string.Join(", ", Object.FindObjectsOfType<StageUI>().Select(p => p.name)));
+        s.AppendLine("panels: " + string.Join(", ", Panels()));
         s.AppendLine("background " + Object.FindObjectsOfType<Image>().First(i => i.name == "BG").color);
         foreach (Text t in Object.FindObjectsOfType<Text>().Where(t => t.enabled)) s.AppendLine("  " + t.name + "=" + t.text.Replace("\n", "\\n"));
         foreach (TextMesh t in Object.FindObjectsOfType<TextMesh>()) s.AppendLine("  " + t.name + "=" + t.text.Replace("\n", "\\n"));
-        s.AppendLine("buttons: " + string.Join(", ", Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable).Select(b => b.name)));
+        s.AppendLine("buttons: " + string.Join(", ", Buttons()));
         Ring[] rings = Stage.Main.TheEnemy.GetComponentsInChildren<Ring>();
         if (rings.Length > 0) {
             float area = Stage.Main.TheEnemy.CurrentTotalArea;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -23,14 +22,6 @@ public abstract class GameTest {
         Application.persistentDataPath = DataPath;
         stage = Scene.Build();
         Engine.Frame();
-    }
-
-    protected static string[] Panels() {
-        return Object.FindObjectsOfType<StageUI>().Select(p => p.name).ToArray();
-    }
-
-    protected static string[] Buttons() {
-        return Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable).Select(b => b.name).ToArray();
     }
 
     /// <summary>Frames until the drawer takes touches again: the level's rings are all out.</summary>

@@ -24,7 +24,7 @@ public class PlayTest : GameTest {
         Program.Click("Start");
         Assert.True(circle.localScale.x < 1);
         Program.Wait(.5f);
-        Assert.Contains("PlayingPanel", Panels());
+        Assert.Contains("PlayingPanel", Program.Panels());
         Assert.True(stage.TheDrawer.enabled);
         Assert.Equal("0", Find<UnityEngine.UI.Text>("Score").text);
         Ring ring = Assert.Single(Rings());
@@ -85,7 +85,7 @@ public class PlayTest : GameTest {
         Draw(.9f);
         Draw(3);
         Program.Wait(4);
-        Assert.Equal(new[] { "ResultPanel" }, Panels());
+        Assert.Equal(new[] { "ResultPanel" }, Program.Panels());
         Assert.Equal(6, Find<LerpNumber>("ResultScore").AimNumber);
         Assert.Equal(6, Find<LerpNumber>("ResultBest").AimNumber);
         Assert.Equal(1, Find<LerpNumber>("CoinAdd").AimNumber);
@@ -100,23 +100,23 @@ public class PlayTest : GameTest {
     public void RetryAndHome_TutorialInTheFirstTwoRunsOnly() {
         Program.Click("Start");
         WaitForDrawer();
-        Assert.Contains("Tutorial", Panels());
+        Assert.Contains("Tutorial", Program.Panels());
         Draw(3);
         Program.Wait(2);
         Program.Click("Retry");
         Program.Wait(.5f);
-        Assert.Contains("Tutorial", Panels());
+        Assert.Contains("Tutorial", Program.Panels());
         Assert.Equal(0f, (float)stage.TheScore.CurrentScore);
         Assert.Single(Rings());
         Draw(3);
         Program.Wait(2);
         Program.Click("Home");
         Program.Wait(.5f);
-        Assert.Equal(new[] { "WelcomePanel" }, Panels());
+        Assert.Equal(new[] { "WelcomePanel" }, Program.Panels());
 
         Program.Click("Start");
         Program.Wait(1);
-        Assert.DoesNotContain("Tutorial", Panels());
+        Assert.DoesNotContain("Tutorial", Program.Panels());
     }
 
     [Fact]

@@ -65,23 +65,23 @@ public class SettingTest : GameTest {
     public void BackKeyOpensTheQuitPanelOnWelcomeAndGoesBackElsewhere() {
         Input.PressKey(KeyCode.Escape);
         Engine.Frame();
-        Assert.Contains("Quit", Buttons());
+        Assert.Contains("Quit", Program.Buttons());
         Input.PressKey(KeyCode.Escape);
         Engine.Frame();
-        Assert.DoesNotContain("Quit", Buttons());
+        Assert.DoesNotContain("Quit", Program.Buttons());
 
         Program.Click("Info");
         Program.Wait(.5f);
         Input.PressKey(KeyCode.Escape);
         Program.Wait(.5f);
-        Assert.Equal(new[] { "WelcomePanel" }, Panels());
+        Assert.Equal(new[] { "WelcomePanel" }, Program.Panels());
         Program.Click("Start");
         Draw(3);
         Program.Wait(4);
         Input.PressKey(KeyCode.Escape);
         Program.Wait(.5f);
-        Assert.Equal(new[] { "WelcomePanel" }, Panels());
-        Assert.DoesNotContain("Quit", Buttons());
+        Assert.Equal(new[] { "WelcomePanel" }, Program.Panels());
+        Assert.DoesNotContain("Quit", Program.Buttons());
 
         Input.PressKey(KeyCode.Escape);
         Engine.Frame();

@@ -30,7 +30,7 @@ public class ShopTest : GameTest {
         LaunchWithCoins(15);
         Program.Click("Shop");
         Program.Wait(.5f);
-        Assert.Equal(new[] { "ShopPanel" }, Panels());
+        Assert.Equal(new[] { "ShopPanel" }, Program.Panels());
         Assert.Equal(15, Find<LerpNumber>("Coins").AimNumber);
         Assert.True(Owned(0) && Owned(1));
         Assert.False(Owned(2) || Owned(3));
@@ -92,13 +92,13 @@ public class ShopTest : GameTest {
         Assert.Equal(.3f, ((RectTransform)Find<ScrollBar>("ScrollMark").transform).anchorMin.y);
         Program.Click("ShopBack");
         Program.Wait(.5f);
-        Assert.Equal(new[] { "WelcomePanel" }, Panels());
+        Assert.Equal(new[] { "WelcomePanel" }, Program.Panels());
 
         Program.Click("Shop");
         Input.PressKey(KeyCode.Escape);
         Engine.Frame();
         Program.Wait(.5f);
-        Assert.Equal(new[] { "WelcomePanel" }, Panels());
+        Assert.Equal(new[] { "WelcomePanel" }, Program.Panels());
         Assert.Null(Find<Transform>("QuitPanel"));
     }
 
@@ -107,7 +107,7 @@ public class ShopTest : GameTest {
         GameOver();
         Program.Click("AD");
         Assert.NotNull(Find<Transform>("Blocking"));
-        Assert.DoesNotContain("AD", Buttons());
+        Assert.DoesNotContain("AD", Program.Buttons());
         Program.Wait(.1f);
         Assert.Equal(10, Coins());
         Assert.Equal("+10", Find<Text>("ADCoin").text);
@@ -119,7 +119,7 @@ public class ShopTest : GameTest {
     public void WithNoAdReadyTheButtonStaysHidden() {
         TGSDK.Initialize("an SDK with no ad loaded");
         GameOver();
-        Assert.Equal(new[] { "ResultPanel" }, Panels());
+        Assert.Equal(new[] { "ResultPanel" }, Program.Panels());
         Assert.Null(Find<Button>("AD"));
         stage.TheShop.GetComponent<StageAd>().TryWatchAD();
         Program.Wait(.1f);

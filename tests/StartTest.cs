@@ -7,8 +7,8 @@ public class StartTest : GameTest {
     [Fact]
     public void StageStartsOnWelcome() {
         Program.Wait(.5f);
-        Assert.Equal(new[] { "WelcomePanel" }, Panels());
-        Assert.Equal(new[] { "Start", "Shop", "Info" }, Buttons());
+        Assert.Equal(new[] { "WelcomePanel" }, Program.Panels());
+        Assert.Equal(new[] { "Start", "Shop", "Info" }, Program.Buttons());
         Assert.False(stage.TheLevel.enabled);
         Assert.False(stage.TheDrawer.enabled);
         SelfDisappear splash = Object.FindObjectsOfType<SelfDisappear>()[0];
