@@ -47,7 +47,7 @@ public static class Program {
 
     /// <summary>A pointer click on the active, interactable button of that name.</summary>
     public static bool Click(string name) {
-        Button button = Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.name == name && b.enabled && b.interactable);
+        Button button = Clickable().FirstOrDefault(b => b.name == name);
         if (button == null) {
             Console.WriteLine("no active button " + name);
             return false;
@@ -81,9 +81,13 @@ public static class Program {
         return Object.FindObjectsOfType<StageUI>().Select(p => p.name).ToArray();
     }
 
-    /// <summary>The buttons that a click reaches.</summary>
+    /// <summary>The names of the buttons that a click reaches.</summary>
     public static string[] Buttons() {
-        return Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable).Select(b => b.name).ToArray();
+        return Clickable().Select(b => b.name).ToArray();
+    }
+
+    static Button[] Clickable() {
+        return Object.FindObjectsOfType<Button>().Where(b => b.enabled && b.interactable).ToArray();
     }
 
     /// <summary>The shown panels, the background's colour, the active texts and buttons, and the rings.</summary>
