@@ -169,7 +169,7 @@ public class StageShop : MonoBehaviour
     {
         if (Purchased(id)) {
             items[usingItemID].SetUsingMarkActive(false);
-            items[id].SetUsingMarkActive(false);
+            items[id].SetUsingMarkActive(true);
 
             usingItemID = id;
             ObscuredPrefs.SetInt("StageShop.usingItemID", id);

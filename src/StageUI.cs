@@ -73,6 +73,7 @@ public class StageUI : MonoBehaviour {
     public void Hide() {
         Moving = true;
         Showing = false;
+        if (IsStatic) { Active(false); }
     }
 
     void Active(bool a) {

@@ -53,6 +53,7 @@ public class ShopTest : GameTest {
         Assert.True(Owned(2) && InUse(2) && !InUse(1));
         Program.Click("Item1");
         Assert.True(InUse(1) && !InUse(2));
+        Assert.True(stage.TheShop.SwitchItemTo(2) && InUse(2) && !InUse(1));
         Program.Click("Item2");
         Assert.Equal(5, Coins());
 

@@ -1,4 +1,5 @@
 using LanbebexGames.Shape;
+using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -16,5 +17,16 @@ public class StartTest : GameTest {
         Program.Wait(2);
         Assert.False(splash);
         Assert.Empty(stage.TheEnemy.GetComponentsInChildren<Ring>());
+    }
+
+    [Fact]
+    public void AStaticPanelHidesAtOnce() {
+        StageUI panel = new GameObject("StaticPanel", typeof(RectTransform)).AddComponent<StageUI>();
+        Engine.Frame();
+        panel.Hide();
+        Engine.Frame();
+        Assert.False(panel.gameObject.activeSelf);
+        panel.Show();
+        Assert.True(panel.gameObject.activeSelf);
     }
 }
