@@ -4,7 +4,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
-using LanbebexGames.Shape;
+using MoenenGames.Shape;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;

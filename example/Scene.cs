@@ -3,7 +3,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using LanbebexGames.Shape;
+using MoenenGames.Shape;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

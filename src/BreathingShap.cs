@@ -1,5 +1,5 @@
 using UnityEngine;
-using LanbebexGames.Shape;
+using MoenenGames.Shape;
 
 public class BreathingShap : MonoBehaviour {
 

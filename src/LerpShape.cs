@@ -1,5 +1,5 @@
 using UnityEngine;
-using LanbebexGames.Shape;
+using MoenenGames.Shape;
 
 [RequireComponent(typeof(Shape))]
 public class LerpShape : MonoBehaviour {

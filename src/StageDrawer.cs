@@ -28,8 +28,8 @@ public class StageDrawer : StageTouch {
         get { return mainCircleColor; }
         set {
             mainCircleColor = value;
-            Stage.Main.TheShop.TheFXMaterial.SetColor(LanbebexGames.Shape.Shape.ColorID, value);
-            Stage.Main.TheShop.TheWelcomeFXMaterial.SetColor(LanbebexGames.Shape.Shape.ColorID, value);
+            Stage.Main.TheShop.TheFXMaterial.SetColor(MoenenGames.Shape.Shape.ColorID, value);
+            Stage.Main.TheShop.TheWelcomeFXMaterial.SetColor(MoenenGames.Shape.Shape.ColorID, value);
         }
     }
     public StageLevel TheLevel { get { return Stage.Main.TheLevel; } }
@@ -41,7 +41,7 @@ public class StageDrawer : StageTouch {
     void Awake() {
 
         MainCircleColor = Stage.Main.TheLevel.RandomCircleColor;
-        DotMaterial.SetColor(LanbebexGames.Shape.Shape.ColorID, PlayerCircleColor);
+        DotMaterial.SetColor(MoenenGames.Shape.Shape.ColorID, PlayerCircleColor);
 
         PlayerCircle.TheShape.Gradient = 0;
         BlackDot.TheShape.Gradient = 0;

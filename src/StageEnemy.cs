@@ -46,14 +46,14 @@ public class StageEnemy : MonoBehaviour {
         }
 
         color.a = .5f;
-        EnemyFXMat.SetColor(LanbebexGames.Shape.Shape.ColorID, Color.Lerp(color, Color.white, .6f));
+        EnemyFXMat.SetColor(MoenenGames.Shape.Shape.ColorID, Color.Lerp(color, Color.white, .6f));
     }
     public void DespawnAllEnemy(bool addParticle = false) {
         int max = transform.childCount;
         for (int i = 0; i < max; i++) {
             Transform child = transform.GetChild(0);
             if (addParticle) {
-                AddEnemyParticle(child.position, child.GetComponent<LanbebexGames.Shape.Shape>().Size);
+                AddEnemyParticle(child.position, child.GetComponent<MoenenGames.Shape.Shape>().Size);
             }
 
             DestroyImmediate(child.gameObject, false);
@@ -76,13 +76,13 @@ public class StageEnemy : MonoBehaviour {
 
     private void SpawnNewShape(Vector2 position, Vector2 speed, Color color, float size, float smooth, Texture2D texture, float textureScale, Vector4 st) {
 
-        Transform spawned = new GameObject("Enemy", typeof(LanbebexGames.Shape.Ring), typeof(Rigidbody2D), typeof(CenterGravity), typeof(CircleCollider2D), typeof(EnemyCollisionFX)).transform;
+        Transform spawned = new GameObject("Enemy", typeof(MoenenGames.Shape.Ring), typeof(Rigidbody2D), typeof(CenterGravity), typeof(CircleCollider2D), typeof(EnemyCollisionFX)).transform;
         spawned.SetParent(transform);
         spawned.position = position;
         spawned.localScale = Vector3.one;
         spawned.rotation = Quaternion.identity;
 
-        LanbebexGames.Shape.Ring ring = spawned.GetComponent<LanbebexGames.Shape.Ring>();
+        MoenenGames.Shape.Ring ring = spawned.GetComponent<MoenenGames.Shape.Ring>();
         ring.BaseColor = color;
         ring.Size = size;
         ring.Smooth = smooth;

@@ -201,7 +201,7 @@ public class StageLevel : MonoBehaviour {
         c.a = 0.5f;
         ThePlayerCircle.AimColor = c;
 
-        LanbebexGames.Shape.Ring[] enemyRings = TheEnemy.GetComponentsInChildren<LanbebexGames.Shape.Ring>();
+        MoenenGames.Shape.Ring[] enemyRings = TheEnemy.GetComponentsInChildren<MoenenGames.Shape.Ring>();
         float areaLeft = playerArea;
         float KillSingleEnemyTime = KILL_ENEMY_WAIT_TIME;
 
@@ -331,7 +331,7 @@ public class StageLevel : MonoBehaviour {
         TheEnemy.SpawnEnemy(PrevEnemyColor, initPos, muti);
         TheDrawer.MainCircleColor = nextColor;
 
-        LanbebexGames.Shape.Circle[] enemyCircles = TheEnemy.GetComponentsInChildren<LanbebexGames.Shape.Circle>();
+        MoenenGames.Shape.Circle[] enemyCircles = TheEnemy.GetComponentsInChildren<MoenenGames.Shape.Circle>();
         float[] oldSizes = new float[enemyCircles.Length];
 
         for (int a = 0; a < enemyCircles.Length; ++a) {

@@ -1,5 +1,5 @@
 using System.Linq;
-using LanbebexGames.Shape;
+using MoenenGames.Shape;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;

@@ -1,6 +1,6 @@
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
-using LanbebexGames.Shape;
+using MoenenGames.Shape;
 using Together;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-using LanbebexGames.Shape;
+using MoenenGames.Shape;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;

@@ -1,8 +1,8 @@
-// Stand-in for the shape renderer LanbebexGames.Shape (also named MoenenGames.Shape): the shapes keep
+// Stand-in for the shape renderer MoenenGames.Shape: the shapes keep
 // the values they are given; drawing them is the engine's.
 using UnityEngine;
 
-namespace LanbebexGames.Shape {
+namespace MoenenGames.Shape {
 
     public class Shape : MonoBehaviour {
         public static int ColorID = 1;
