@@ -17,7 +17,7 @@ public class EnemyCollisionFX : MonoBehaviour {
         if (!Alive || Time.time < LastCollisionTime + FXTimeGap) return;
 
         //Create a Circle Spread FX
-        Transform ss = (Instantiate(Spread.gameObject) as GameObject).transform;
+        Transform ss = Instantiate(Spread.gameObject).transform;
         ss.position = transform.position + Vector3.forward * 0.01f;
         ss.rotation = Quaternion.identity;
         ss.localScale = Vector3.one;
@@ -28,7 +28,7 @@ public class EnemyCollisionFX : MonoBehaviour {
         SC.Target = transform;
 
         //Create a Batch Fading Circle Particle
-        Transform pp = (Instantiate(Particle.gameObject) as GameObject).transform;
+        Transform pp = Instantiate(Particle.gameObject).transform;
         pp.SetParent(ss);
         pp.localPosition = Vector3.forward * 0.01f;
         pp.localScale = Vector3.one;

@@ -108,7 +108,7 @@ public class StageAd : MonoBehaviour {
     }
 
     private void TestLog(string msg) {
-        if ((bool)Test) {
+        if (Test) {
             Test.text += "\n(" + Time.time.ToString("0.0") + "s) " + msg;
             if (Test.text.Length > 5000) {
                 Test.text = Test.text.Substring(Test.text.Length - 5000);

@@ -203,7 +203,6 @@ public class StageLevel : MonoBehaviour {
 
         MoenenGames.Shape.Ring[] enemyRings = TheEnemy.GetComponentsInChildren<MoenenGames.Shape.Ring>();
         float areaLeft = playerArea;
-        float KillSingleEnemyTime = KILL_ENEMY_WAIT_TIME;
 
         for (int i = 0; i < enemyRings.Length; ++i) {
             float oldSize = enemyRings[i].Size;
@@ -231,14 +230,14 @@ public class StageLevel : MonoBehaviour {
             Stage.Main.TheStageSFX.PlaySFX(StageSFX.SFX.EEz, Random.Range(0.5f, 1.5f));
             if (areaLeft > oldSize * oldSize * Mathf.PI) {
                 // kill hole enemy
-                for (float time = 0.0f; time < KillSingleEnemyTime; time += Time.deltaTime) {
+                for (float time = 0.0f; time < KILL_ENEMY_WAIT_TIME; time += Time.deltaTime) {
                     // kil enemy Fade animation
-                    float fixFadeRate = time / KillSingleEnemyTime;
-                    enemyRings[i].Thickness = Mathf.Lerp(ENEMY_MIN_RADIUS - 0.0f, 0, fixFadeRate);
+                    float fixFadeRate = time / KILL_ENEMY_WAIT_TIME;
+                    enemyRings[i].Thickness = Mathf.Lerp(ENEMY_MIN_RADIUS, 0, fixFadeRate);
                     enemyRings[i].BaseColor = Color.Lerp(oldColor, Color.white, fixFadeRate * 0.5f);
 
                     // player's area subtraction animation
-                    float temp = Mathf.Max(0.0f, -oldSize * oldSize * time / KillSingleEnemyTime + areaLeft / Mathf.PI);
+                    float temp = Mathf.Max(0.0f, -oldSize * oldSize * time / KILL_ENEMY_WAIT_TIME + areaLeft / Mathf.PI);
                     ThePlayerCircle.JumpRadiusTo(Mathf.Sqrt(temp));
 
                     yield return new WaitForEndOfFrame();
@@ -252,13 +251,13 @@ public class StageLevel : MonoBehaviour {
             } else {
                 // kill last enemy
                 float rate = areaLeft / (oldSize * oldSize * Mathf.PI);
-                for (float time = 0.0f; time < KillSingleEnemyTime * rate; time += Time.deltaTime) {
+                for (float time = 0.0f; time < KILL_ENEMY_WAIT_TIME * rate; time += Time.deltaTime) {
                     // kill enemy Fade animation
-                    float fixFadeRate = time / KillSingleEnemyTime;
-                    enemyRings[i].Thickness = Mathf.Lerp(ENEMY_MIN_RADIUS - 0.0f, 0, fixFadeRate);
+                    float fixFadeRate = time / KILL_ENEMY_WAIT_TIME;
+                    enemyRings[i].Thickness = Mathf.Lerp(ENEMY_MIN_RADIUS, 0, fixFadeRate);
 
                     // player's area subtraction animation
-                    float temp = Mathf.Max(0.0f, -oldSize * oldSize * time / KillSingleEnemyTime + areaLeft / Mathf.PI);
+                    float temp = Mathf.Max(0.0f, -oldSize * oldSize * time / KILL_ENEMY_WAIT_TIME + areaLeft / Mathf.PI);
                     ThePlayerCircle.JumpRadiusTo(Mathf.Sqrt(temp));
 
                     yield return new WaitForEndOfFrame();
@@ -266,12 +265,12 @@ public class StageLevel : MonoBehaviour {
                 enemyRings[i].Thickness = 0;
                 ThePlayerCircle.JumpRadiusTo(0);
 
-                float killRestTime = KillSingleEnemyTime * 0.4f;
+                float killRestTime = KILL_ENEMY_WAIT_TIME * 0.4f;
 
                 for (int k = i + 1; k < enemyRings.Length; ++k) {
                     for (float time = 0.0f; time < killRestTime; time += Time.deltaTime) {
                         float fixFadeRate = time / killRestTime;
-                        enemyRings[k].Thickness = Mathf.Lerp(ENEMY_MIN_RADIUS - 0.0f, 0, fixFadeRate);
+                        enemyRings[k].Thickness = Mathf.Lerp(ENEMY_MIN_RADIUS, 0, fixFadeRate);
 
                         yield return new WaitForEndOfFrame();
                     }
