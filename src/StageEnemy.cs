@@ -30,7 +30,6 @@ public class StageEnemy : MonoBehaviour {
         float camH = Camera.main.orthographicSize * Camera.main.aspect * 2;
         Vector4 st = Stage.Main.TheShop.CurrentTexST;
 
-        float scale = 1f;
         for (int i = 0; i < muti; i++) {
             float offset = muti <= 1 ? 0 : EnemySizeRandom * 2 * (muti - 1 - i) / (muti - 1) - EnemySizeRandom;
             float size = Mathf.Sqrt((areaPerCircle + offset) / Mathf.PI);
@@ -41,7 +40,7 @@ public class StageEnemy : MonoBehaviour {
                 size,
                 .02f,
                 Stage.Main.TheShop.CurrentTexture,
-                scale,
+                StageShop.CurrentTexScale,
                 st);
         }
 
@@ -88,7 +87,7 @@ public class StageEnemy : MonoBehaviour {
         ring.Smooth = smooth;
         ring.Gradient = 0;
         ring.MainTex = texture;
-        ring.MainTex_ST = new Vector4(1, 1, 1, 1);
+        ring.MainTex_ST = Vector4.one;
         ring.TexScale = textureScale;
         ring.OrderInLayer = -1;
         ring.MainTex_ST = st;
