@@ -137,11 +137,12 @@ public class PlayTest : GameTest {
         Draw(1);
         WaitForDrawer();
         Program.Wait(3);
+        SpreadCircle[] earlier = Object.FindObjectsOfType<SpreadCircle>();
         Rings()[0].transform.position = new Vector3(3, 0, 0);
         SpreadCircle spread = null;
         for (int i = 0; i < 600 && spread == null; i++) {
             Engine.Frame();
-            spread = Object.FindObjectsOfType<SpreadCircle>().FirstOrDefault(s => s.name == "SpreadCircle(Clone)");
+            spread = Object.FindObjectsOfType<SpreadCircle>().FirstOrDefault(s => s.name == "SpreadCircle(Clone)" && !earlier.Contains(s));
         }
         Assert.NotNull(spread);
         Ring ring = spread.Target.GetComponent<Ring>();
