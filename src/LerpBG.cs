@@ -17,7 +17,7 @@ public class LerpBG : StageTouch {
     [SerializeField] float DefaultLoopSpeed = 100;
     [SerializeField] float LoopSpeedDeltaRate = 4;
 
-    float m0 = 1;
+    float PixelsPerUnit = 1;
 
     RectTransform rectTransform {
         get {
@@ -28,7 +28,7 @@ public class LerpBG : StageTouch {
     void Awake() {
         Pannel.color = AimColor = new Color(1, 1, 1, 0);
         LoopSpeed = AimLoopSpeed = DefaultLoopSpeed;
-        m0 = Camera.main.pixelHeight / (Camera.main.orthographicSize * 2);
+        PixelsPerUnit = Camera.main.pixelHeight / (Camera.main.orthographicSize * 2);
         LoopLength = Mathf.Abs(LoopPannel.offsetMin.y);
     }
 
@@ -42,7 +42,7 @@ public class LerpBG : StageTouch {
     }
 
     protected override void OnTouching() {
-        Vector2 delta = (TouchingPosition - TouchBeginPosition) * DeltaRate * m0;
+        Vector2 delta = (TouchingPosition - TouchBeginPosition) * DeltaRate * PixelsPerUnit;
         delta.x = 0;
         AimColor = new Color(1, 1, 1, ColorDeltaRate * delta.magnitude);
         AimLoopSpeed = DefaultLoopSpeed + delta.y * LoopSpeedDeltaRate;

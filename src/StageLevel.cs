@@ -144,14 +144,14 @@ public class StageLevel : MonoBehaviour {
     }
 
     private void Update() {
-        float _tR = Mathf.Lerp(Skull.anchorMin.x, SkullAimRate, Time.deltaTime * 4.0f);
-        Skull.anchorMin = new Vector2(_tR, 0.0f);
-        Skull.anchorMax = new Vector2(_tR, 0.0f);
+        float skullRate = Mathf.Lerp(Skull.anchorMin.x, SkullAimRate, Time.deltaTime * 4.0f);
+        Skull.anchorMin = new Vector2(skullRate, 0.0f);
+        Skull.anchorMax = new Vector2(skullRate, 0.0f);
         Skull.anchoredPosition3D = Vector3.zero;
 
-        float _tL = Mathf.Lerp(MatchBar.fillAmount, MatchBarAimRate, Time.deltaTime * 20.0f);
-        MatchBar.fillAmount = Mathf.Clamp01(_tL);
-        MatchBar.color = Color.Lerp(MatchBar.color, _tL > _tR ? LastMatchWhite : LastMatchRed, Time.deltaTime * 4.0f);
+        float matchBarRate = Mathf.Lerp(MatchBar.fillAmount, MatchBarAimRate, Time.deltaTime * 20.0f);
+        MatchBar.fillAmount = Mathf.Clamp01(matchBarRate);
+        MatchBar.color = Color.Lerp(MatchBar.color, matchBarRate > skullRate ? LastMatchWhite : LastMatchRed, Time.deltaTime * 4.0f);
 
         // init next score color
         ScoreNumber.LightColor = ScoreNumber.AimColor =
@@ -237,8 +237,8 @@ public class StageLevel : MonoBehaviour {
                     enemyRings[i].BaseColor = Color.Lerp(oldColor, Color.white, fixFadeRate * 0.5f);
 
                     // player's area subtraction animation
-                    float temp = Mathf.Max(0.0f, -oldSize * oldSize * time / KILL_ENEMY_WAIT_TIME + areaLeft / Mathf.PI);
-                    ThePlayerCircle.JumpRadiusTo(Mathf.Sqrt(temp));
+                    float playerRadiusSquared = Mathf.Max(0.0f, -oldSize * oldSize * time / KILL_ENEMY_WAIT_TIME + areaLeft / Mathf.PI);
+                    ThePlayerCircle.JumpRadiusTo(Mathf.Sqrt(playerRadiusSquared));
 
                     yield return new WaitForEndOfFrame();
                 }
@@ -257,8 +257,8 @@ public class StageLevel : MonoBehaviour {
                     enemyRings[i].Thickness = Mathf.Lerp(ENEMY_MIN_RADIUS, 0, fixFadeRate);
 
                     // player's area subtraction animation
-                    float temp = Mathf.Max(0.0f, -oldSize * oldSize * time / KILL_ENEMY_WAIT_TIME + areaLeft / Mathf.PI);
-                    ThePlayerCircle.JumpRadiusTo(Mathf.Sqrt(temp));
+                    float playerRadiusSquared = Mathf.Max(0.0f, -oldSize * oldSize * time / KILL_ENEMY_WAIT_TIME + areaLeft / Mathf.PI);
+                    ThePlayerCircle.JumpRadiusTo(Mathf.Sqrt(playerRadiusSquared));
 
                     yield return new WaitForEndOfFrame();
                 }
